@@ -94,8 +94,8 @@ public class Movement : MonoBehaviour
         if (isGrounded && Input.GetButtonDown("Jump") && !isStandUpBlocked)
         {
             // Launch speed for the given height: with jumpHeight 0.5 and gravity -9.81, sqrt(0.5 *
-            // 4 * 9.81) is about 4.43 units per second.
-            velocity.y = Mathf.Sqrt(jumpHeight * -4f * gravity);
+            // 2 * 9.81) is about 3.13 units per second.
+            velocity.y = Mathf.Sqrt(jumpHeight * -2f * gravity);
 
             animator.SetTrigger("jumped");
         }
