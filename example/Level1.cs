@@ -8,7 +8,7 @@ using UnityEngine.AI;
 
 public static class Level1
 {
-    // An agent that has just crossed this x is on the off-mesh link.
+    // An agent that has just walked across this x is on the off-mesh link.
     public const float offMeshLinkX = 27.5f;
     static readonly Dictionary<NavMeshAgent, float> lastX = new Dictionary<NavMeshAgent, float>();
 
@@ -25,7 +25,8 @@ public static class Level1
             foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>())
             {
                 float x = agent.transform.position.x;
-                agent.isOnOffMeshLink = lastX.TryGetValue(agent, out float before) && before != x && (before - offMeshLinkX) * (x - offMeshLinkX) <= 0;
+                // Walked across it this frame, not placed across it.
+                agent.isOnOffMeshLink = lastX.TryGetValue(agent, out float before) && System.Math.Abs(x - before) < 1 && (before - offMeshLinkX) * (x - offMeshLinkX) < 0;
                 lastX[agent] = x;
             }
             Engine.Step();
