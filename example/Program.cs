@@ -56,6 +56,9 @@ static string Status()
     bool loading = Object.FindObjectsOfType<GameManager>()[0].loadingScreen.activeSelf;
     bool burning = Object.FindObjectsOfType<ExtinguishableFire>()[0].fireParticleSystem.isPlaying;
     return $"t {Time.time:F2} scale {Time.timeScale:F2} | player {player.transform.position} hp {player.GetComponent<Vitals>().currentHealth:0.#}"
-        + $" | HUD {hud.health.text} {hud.stash.text} / {hud.clipSize.text} {hud.damage.text} {hud.heal.text} | {string.Join(" | ", enemies)}"
+        + $" | HUD {hud.health.text} {hud.stash.text} / {hud.clipSize.text} {Shown(hud.damage)} {Shown(hud.heal)} | {string.Join(" | ", enemies)}"
         + $" | loading {(loading ? "shown" : "hidden")} | fire {(burning ? "burning" : "out")} | card \"{Object.FindObjectsOfType<Card>()[0].description.text}\"";
 }
+
+// The damage and heal numbers fade out; a faded one is not on the screen.
+static string Shown(TMPro.TextMeshProUGUI text) => text.color.a > 0.1f ? text.text : "";

@@ -61,17 +61,20 @@ public class EnemyTests : LevelTest
         Assert.Empty(Object.FindObjectsOfType<Bullet>());
 
         deck.enemyWeaponSpread = 0;
+        AddCard("Chaos");
+        deck.enemyCriticalDamagePercentage = 100;
+        vitals.enemyDamageFactor = 1;
         enemy.transform.position = new Vector3(12, 0, 0);
         Frames(2);
         Bullet bullet = Find<Bullet>();
-        Assert.Equal(5f, bullet.damage);
+        Assert.Equal(10f, bullet.damage);
         Assert.True(Vector3.Distance(bullet.transform.forward, new Vector3(-1, 0, 0)) < 0.05f);
         Assert.Equal(2, rifle.data.clipStash);
         Frames(60);
-        Assert.Equal(35f, vitals.currentHealth);
+        Assert.Equal(29f, vitals.currentHealth);
         Assert.False(bullet);
         Frames(120);
-        Assert.Equal(25f, vitals.currentHealth);
+        Assert.Equal(7f, vitals.currentHealth);
         Assert.Equal(0, rifle.data.clipStash);
         Frames(150);
         Assert.Equal(2, rifle.data.clipStash);

@@ -9,6 +9,19 @@ public class PlayerTests : LevelTest
     CharacterController controller => player.GetComponent<CharacterController>();
     Animator animator => player.GetComponentInChildren<Animator>();
 
+    // The highest the player gets over the frames after Jump is pressed.
+    float JumpTop(int frames)
+    {
+        Input.Press("Jump");
+        float top = 0;
+        for (int i = 0; i < frames; i++)
+        {
+            Frames(1);
+            top = Math.Max(top, player.transform.position.y);
+        }
+        return top;
+    }
+
     [Fact]
     public void PlayerStandsOnTheGround()
     {
@@ -24,14 +37,7 @@ public class PlayerTests : LevelTest
         Frames(60);
         Assert.InRange(player.transform.position.x, 9.9f, 10.1f);
         Input.SetAxis("Horizontal", 0);
-        Input.Press("Jump");
-        float top = 0;
-        for (int i = 0; i < 60; i++)
-        {
-            Frames(1);
-            top = Math.Max(top, player.transform.position.y);
-        }
-        Assert.InRange(top, 0.4f, 0.55f);
+        Assert.InRange(JumpTop(60), 0.4f, 0.55f);
         Assert.Equal(0f, player.transform.position.y, 3);
         Assert.Equal(0f, player.transform.position.z);
         Assert.Contains("jumped", animator.triggers);
@@ -53,14 +59,7 @@ public class PlayerTests : LevelTest
         Frames(60);
         Input.SetAxis("Horizontal", 0);
         Box("Ground", player.transform.position + new Vector3(0, 2.8f, 0), Vector3.one);
-        Input.Press("Jump");
-        float top = 0;
-        for (int i = 0; i < 40; i++)
-        {
-            Frames(1);
-            top = Math.Max(top, player.transform.position.y);
-        }
-        Assert.InRange(top, 0.1f, 0.3f);
+        Assert.InRange(JumpTop(40), 0.1f, 0.3f);
         Assert.Equal(0f, player.transform.position.y, 3);
     }
 

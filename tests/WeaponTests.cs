@@ -30,7 +30,7 @@ public class WeaponTests : LevelTest
     }
 
     [Fact]
-    public void Shooting_ImpactFollowsTheSurfaceAndSkipsTheColliderLayer()
+    public void Shooting_ImpactFollowsTheSurfaceSkipsTheColliderLayerAndChaosCrits()
     {
         // Down at the stone ground.
         Input.mousePosition = new Vector3(960, 0, 0);
@@ -49,19 +49,11 @@ public class WeaponTests : LevelTest
         Input.Press("Fire1");
         Frames(1);
         Assert.Equal(90f, enemy.data.currentHealth);
-    }
 
-    [Fact]
-    public void Shooting_ChaosCriticalsMultiplyTheDamage()
-    {
         AddCard("Chaos");
         deck.playerCriticalDamagePercentage = 100;
-        data.spread = 0;
-        data.pellets = 1;
-        Frames(1);
-        Input.Press("Fire1");
-        Frames(1);
-        Assert.Equal(70f, enemy.data.currentHealth);
+        Frames(35);
+        Assert.Equal(60f, enemy.data.currentHealth);
     }
 
     [Fact]

@@ -147,9 +147,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random();
+        static readonly System.Random random = new System.Random();
 
-        public static void InitState(int seed) => random = new System.Random(seed);
         // The int range leaves out max, the float range keeps it, as in Unity.
         public static int Range(int min, int max) => max > min ? random.Next(min, max) : min;
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);

@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 
-        public static T[] FindObjectsOfType<T>() => Engine.objects.ToList().SelectMany(g => g.GetComponents<T>()).ToArray();
+        public static T[] FindObjectsOfType<T>() => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
 
         static Object Copy(Object original, Vector3? position, Quaternion? rotation, Transform parent)
         {
@@ -156,7 +156,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
