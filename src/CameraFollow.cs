@@ -29,6 +29,6 @@ public class CameraFollow : MonoBehaviour
         transform.position = Vector3.Lerp(transform.position, newCameraPosition, Time.deltaTime / 0.3f);
         // Tilt grows with cursor distance from the pivot and is clamped to 30 degrees either way
         // on each axis.
-        transform.rotation = Quaternion.Euler(Mathf.Clamp(distance * -direction.y, -30f, 30f), Mathf.Clamp(distance * direction.x, -30f, 30f), transform.rotation.z);
+        transform.rotation = Quaternion.Euler(Mathf.Clamp(distance * -direction.y, -30f, 30f), Mathf.Clamp(distance * direction.x, -30f, 30f), transform.rotation.eulerAngles.z);
     }
 }

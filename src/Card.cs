@@ -30,7 +30,7 @@ public class Card : MonoBehaviour
     {
         // Bobs 0.1 units and sways 10 degrees around a 180-degree yaw.
         transform.localPosition = new Vector3(transform.localPosition.x, Mathf.Cos(Time.time) * 0.1f, transform.localPosition.z);
-        transform.localRotation = Quaternion.Euler(Mathf.Cos(Time.time) * 10, 180 + Mathf.Sin(Time.time) * 10, transform.localRotation.z);
+        transform.localRotation = Quaternion.Euler(Mathf.Cos(Time.time) * 10, 180 + Mathf.Sin(Time.time) * 10, transform.localRotation.eulerAngles.z);
     }
     void Update()
     {

@@ -134,8 +134,8 @@ public class Deck : MonoBehaviour
             return;
         weapon.data.damage = weapon.data.initialDamage * (1f + factor);
 
-        // Bonus applies only while less than tensionThreshold of health is lost.
-        if(factor < tensionThreshold)
+        // Bonus applies only while less than tensionThreshold of health remains.
+        if(1f - factor < tensionThreshold)
             weapon.data.damage += lowHPDamageBonus;
 
     }

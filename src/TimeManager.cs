@@ -6,6 +6,14 @@ public class TimeManager : MonoBehaviour
     public float slowdownFactor = 0.05f; // TIME FACTOR -> TIME SCALE SET WHEN SLOW MOTION STARTS
     public float slowdownLength = 2f; // TIME LENGTH -> TIME SCALE TO BACK TO 1 -> INCREASE IN 2 SECONDS
 
+    private float fixedDeltaTime;
+
+    private void Awake()
+    {
+        // The physics step to return to once slow motion is over.
+        fixedDeltaTime = Time.fixedDeltaTime;
+    }
+
     private void Update()
     {
         // Uses unscaled time so recovery speed does not depend on the slowdown: from 0.05 it takes
@@ -14,6 +22,8 @@ public class TimeManager : MonoBehaviour
 
         // The clamp holds the scale at 1 between slow-motion calls.
         Time.timeScale = Mathf.Clamp(Time.timeScale, 0f, 1f); // TO KEEP THE TIME BETWEEN 0 AND 1
+        if (Time.timeScale == 1f)
+            Time.fixedDeltaTime = fixedDeltaTime;
     }
 
     public void DoSlowmotion() // FUNCTION: DO SLOW MOTION

@@ -26,7 +26,7 @@ public class Vitals : MonoBehaviour
 
         if (deck.isPlayerEvasionActive)
         {
-            if (num <= deck.playerEvasionPercentage)
+            if (num < deck.playerEvasionPercentage)
             {
                 Debug.Log("EVADE!!");
                 return;

@@ -80,9 +80,9 @@ public class Weapon : MonoBehaviour
         {
             var globalDamage = data.damage;
 
-            // Random.Range with ints excludes 100, so the roll is 0..99 and "<=" gives one extra
-            // chance: a percentage of 10 crits on 11 of 100 rolls, and 99 or more always crits.
-            if(playerDeck.canCriticalDamage && Random.Range(0, 100) <= playerDeck.playerCriticalDamagePercentage)
+            // Random.Range with ints excludes 100, so the roll is 0..99: a percentage of 10 crits
+            // on 10 of 100 rolls, and 100 or more always crits.
+            if(playerDeck.canCriticalDamage && Random.Range(0, 100) < playerDeck.playerCriticalDamagePercentage)
             {
                 globalDamage *= playerDeck.playerCriticalDamageMultiplier;
             }
@@ -161,7 +161,7 @@ public class Weapon : MonoBehaviour
         Bullet bullet = Instantiate(data.bulletProjectile, muzzle.position, Quaternion.LookRotation(direction)); // INIT: INSTANTIATING THE BULLET -> USING THE MUZZLE TRANSFORM
         bullet.damage = data.damage;
 
-        if (playerDeck.canCriticalDamage && Random.Range(0, 100) <= playerDeck.enemyCriticalDamagePercentage)
+        if (playerDeck.canCriticalDamage && Random.Range(0, 100) < playerDeck.enemyCriticalDamagePercentage)
         {       
             bullet.damage *= playerDeck.enemyCriticalDamageMultiplier;
         }

@@ -84,12 +84,13 @@ public class WorldTests : LevelTest
 
         deck.cards.Clear();
         AddCard("Tension");
+        // The low-health bonus comes only once less than 15% of health remains.
         vitals.currentHealth = 38;
         Frames(1);
-        Assert.Equal(30.5f, shotgun.data.damage, 3);
-        vitals.currentHealth = 20;
+        Assert.Equal(10.5f, shotgun.data.damage, 3);
+        vitals.currentHealth = 4;
         Frames(1);
-        Assert.Equal(15f, shotgun.data.damage);
+        Assert.Equal(39f, shotgun.data.damage, 3);
     }
 
     [Fact]

@@ -93,6 +93,14 @@ namespace UnityEngine
 
         public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 
+        // The Euler angles that give this rotation, each from 0 to 360 degrees.
+        public Vector3 eulerAngles => new Vector3(
+            Degrees(MathF.Asin(Mathf.Clamp(2 * (w * x - y * z), -1f, 1f))),
+            Degrees(MathF.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))),
+            Degrees(MathF.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
+
+        static float Degrees(float radians) => (radians / Mathf.Deg2Rad + 360f) % 360f;
+
         // With the world's up, a look rotation is a yaw and a pitch with no roll.
         public static Quaternion LookRotation(Vector3 forward)
         {
