@@ -22,11 +22,11 @@ public class Vitals : MonoBehaviour
     {
         // Random.Range with int arguments gives 0 to 99, so an evasion percentage of 100 or more
         // always evades.
-        float num = Random.Range(0, 100);
+        float roll = Random.Range(0, 100);
 
         if (deck.isPlayerEvasionActive)
         {
-            if (num < deck.playerEvasionPercentage)
+            if (roll < deck.playerEvasionPercentage)
             {
                 Debug.Log("EVADE!!");
                 return;
